@@ -1,0 +1,3 @@
+namespace TimeTracker.Shared;
+
+internal sealed class InputIntegrityEvidence;

@@ -30,7 +30,6 @@ public class LibraryTests
     {
         var state = new LocalActivityState
         {
-            UnbatchedInputIntegrity = new(),
             PendingBatches = [new() { BatchId = "b1", ActivityLogs = new() { ["editor"] = 30, ["idle"] = -5 }, InputIntegrity = new() }],
         };
         var json = JsonSerializer.Serialize(state);
